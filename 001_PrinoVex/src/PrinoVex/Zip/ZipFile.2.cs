@@ -1,0 +1,691 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Data;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Windows.Forms;
+
+using PrinoVex.Utils;
+using CDRViewer.Classes;
+using System.Runtime.CompilerServices;
+
+namespace PrinoVex.Zip
+{
+    public class ZipFile
+    {
+        public ListDictionary FileEntries;
+        public string FileName;
+        public ZipFile.OnFileRead FileRead;
+        public ZipFile.OnPercentCompleted PercentDone;
+        public ZipFile.OnFileCorrupt FileCorrupt;
+        public ZipFile.OnCompletion Completed;
+      
+        public bool IsCorrupted;
+       
+        private bool FirstTime;
+
+        [DllImport("PrinoVexZipLib.dll", ExactSpelling = true, CharSet = CharSet.Ansi)]
+        public static extern int uncompress(byte[] dest, ref int destLen, byte[] source, int sourceLen);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ZipFile(string fileName)
+        {
+            this.FirstTime = true;
+            this.FileName = fileName;
+            this.FileEntries = new ListDictionary();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public byte[] GetFileContents(string fileName)
+        {
+            ZipFileEntry entry = this.FileEntries[fileName] as ZipFileEntry;
+            if ((entry != null) && (entry.Header != null))
+            {
+                if (entry.Header.CompressedSize == entry.Header.UncompressedSize)
+                {
+                    return entry.FileData;
+                }
+                byte[] destination = null;
+                int source = 0;
+                int destinationLen = 0;
+                if (entry.Header != null)
+                {
+                    destination = new byte[entry.Header.UncompressedSize];
+                    source = entry.Header.CompressedSize;
+                    destinationLen = entry.Header.UncompressedSize;
+                }
+                else
+                {
+                    destination = new byte[entry.CentralHeader.UncompressedSize];
+                    destinationLen = entry.CentralHeader.UncompressedSize;
+                    source = entry.CentralHeader.CompressedSize;
+                }
+                int available = (entry.FileData != null) ? entry.FileData.Length : 0;
+                if (source > available)
+                {
+                    source = available;
+                }
+                if (source < 0)
+                {
+                    source = 0;
+                }
+                if (destinationLen > destination.Length)
+                {
+                    destinationLen = destination.Length;
+                }
+                uncompress(destination, ref destinationLen, entry.FileData, source);
+                return destination;
+            }
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Read()
+        {
+            FileStream zipFile = null;
+            BinaryReader zipFileReader = null;
+            long filePosition = 0L;
+            ArrayList centralHeaderArr = null;
+            global.DataFlag = false;
+            try
+            {
+                zipFile = new FileStream(this.FileName, FileMode.Open);
+                readLocalHeaderFiles(zipFile, zipFileReader);
+                if (zipFile.Position < zipFile.Length)
+                {
+                    zipFileReader = new BinaryReader(zipFile);
+                    int foundSign = zipFileReader.ReadInt32();
+                    if ((foundSign != 33639248) && (!global.DataFlag))
+                    {
+                        if (this.FileCorrupt != null)
+                        {
+                            this.FileCorrupt();
+                        }
+                        skipCorruptPortion(zipFile, zipFileReader, ref filePosition, ref foundSign);
+                    }
+                    centralHeaderArr = new ArrayList();
+                    readFromCentralDirectory(zipFile, zipFileReader, centralHeaderArr);
+                    if (this.IsCorrupted)
+                    {
+                        readCorruptFiles(zipFile, filePosition, centralHeaderArr, zipFileReader);
+                    }
+                    if (this.Completed != null)
+                    {
+                        this.Completed();
+                    }
+                }
+            }
+            catch (Exception exp)
+            {
+                throw exp;
+            }
+            finally
+            {
+                if (zipFileReader != null)
+                {
+                    zipFileReader.Close();
+                }
+                if (zipFile != null)
+                {
+                    zipFile.Close();
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ZipFileEntry readFromCentralDirectory(FileStream zipFile, BinaryReader zipFileReader, ArrayList centralHeader)
+        {
+            ZipFileEntry entry = null;
+            while ((zipFile.Position + 4L) < zipFile.Length)
+            {
+                ZipCentralHeader header = this.readCentralHeader(zipFile, zipFileReader);
+                if (header != null)
+                {
+                    if (header.FileName != null)
+                    {
+                        entry = this.FileEntries[header.FileName] as ZipFileEntry;
+                        if (entry != null)
+                        {
+                            entry.CentralHeader = header;
+                        }
+                    }
+
+                    if ((header.FileName == null) || (entry == null))
+                    {
+                        entry = new ZipFileEntry();
+                        entry.CentralHeader = header;
+                        this.initZipFileName(entry, entry.CentralHeader.FileNameLength, zipFileReader);
+                        header.FileName = entry.FileName;
+                        entry.CentralHeader.FileName = entry.FileName;
+                        entry.CompressRatio = (1f - (((float)entry.CentralHeader.CompressedSize) / ((float)entry.CentralHeader.UncompressedSize))) * 100f;
+                        if (this.FileEntries[entry.FileName] == null)
+                        {
+                            this.FileEntries.Add(entry.FileName, entry);
+                        }
+                        else
+                        {
+                            entry = this.FileEntries[header.FileName] as ZipFileEntry;
+                            entry.CentralHeader = header;
+                        }
+                    }
+                    centralHeader.Add(header);
+                }
+                else
+                {
+                    break;
+                }
+
+                float percent = 1f - (((float)(zipFile.Length - zipFile.Position)) / ((float)zipFile.Length));
+                long percentDone = (long)(percent * 100f);
+
+                if ((this.PercentDone != null) && (percentDone <= 100L))
+                {
+                    this.PercentDone(percentDone);
+                }
+            }
+            return entry;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void skipCorruptPortion(FileStream zipFile, BinaryReader zipFileReader, ref long filePosition, ref int firstByte)
+        {
+            this.IsCorrupted = true;
+            while (((zipFile.Position + 4L) < zipFile.Length) && (firstByte != 0x2014B50))
+            {
+                zipFile.Seek(-3L, SeekOrigin.Current);
+                firstByte = zipFileReader.ReadInt32();
+                float percent = 1f - (((float)(zipFile.Length - zipFile.Position)) / ((float)zipFile.Length));
+                long percentDone = (long)(percent * 100f);
+
+                if ((this.PercentDone != null) && (percentDone <= 100L))
+                {
+                    this.PercentDone(percentDone);
+                }
+            }
+            filePosition = zipFile.Position;
+            filePosition -= 4L;
+            if (((zipFile.Position + 4L) < zipFile.Length) && (firstByte == 0x2014B50))
+            {
+                zipFile.Seek(-4L, SeekOrigin.Current);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void readLocalHeaderFiles(FileStream zipFile, BinaryReader zipFileReader)
+        {
+            ZipFileEntry zipFileEntry = null;
+            while (zipFile.Position < zipFile.Length)
+            {
+                try
+                {
+                    zipFileEntry = this.readZipFileEntry(zipFile, zipFileReader);
+                    if ((zipFileEntry != null) && (!global.DataFlag))
+                    {
+                        this.FileEntries.Add(zipFileEntry.FileName, zipFileEntry);
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            return;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void readCorruptFiles(FileStream zipFile, long filePosition, ArrayList centralHeaderArr, BinaryReader zipFileReader)
+        {
+            for (int i = 0; i < centralHeaderArr.Count; i++)
+            {
+                ZipCentralHeader centHeader = centralHeaderArr[i] as ZipCentralHeader;
+                zipFile.Seek((long)centHeader.OffSetLocalHeader, SeekOrigin.Begin);
+                ZipFileEntry entry = this.readZipFileEntry(zipFile, centHeader.Crc, centHeader.CompressedSize, centHeader.UncompressedSize);
+                if (entry != null)
+                {
+                    this.FileEntries[centHeader.FileName] = entry;
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ZipCentralHeader readCentralHeader(FileStream zipFile, BinaryReader zipFileReader)
+        {
+            ZipCentralHeader header = null;
+
+            int centralHeaderSignChecker = 0;
+            centralHeaderSignChecker = zipFileReader.ReadInt32();
+
+            if (centralHeaderSignChecker == 0x2014B50) // 50 4B 01 02
+            {
+                header = new ZipCentralHeader();
+                header.Signature = centralHeaderSignChecker; // 0x2014B50;
+                header.VersionMade = zipFileReader.ReadInt16();
+                header.VersionExtract = zipFileReader.ReadInt16();
+                header.GenPurposeBitFlag = zipFileReader.ReadInt16();
+                header.CompressionMethod = zipFileReader.ReadInt16();
+                header.LastModFileTime = zipFileReader.ReadInt16();
+                header.LastModFileDate = zipFileReader.ReadInt16();
+                header.Crc = zipFileReader.ReadInt32();
+                header.CompressedSize = zipFileReader.ReadInt32();
+                header.UncompressedSize = zipFileReader.ReadInt32();
+                header.FileNameLength = zipFileReader.ReadInt16();
+                header.ExtraFieldLength = zipFileReader.ReadInt16();
+                header.FileCommentLength = zipFileReader.ReadInt16();
+                header.StartDiskNumber = zipFileReader.ReadInt16();
+                header.InternalFileAttribute = zipFileReader.ReadInt16();
+                header.ExternalFileAttribute = zipFileReader.ReadInt32();
+                header.OffSetLocalHeader = zipFileReader.ReadInt32();
+                return header;
+            }
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ZipFileEntry readZipFileEntry(FileStream zipFile, BinaryReader zipFileReader)
+        {
+            ZipFileEntry entry = null;
+            zipFileReader = new BinaryReader(zipFile);
+            uint firstByte = zipFileReader.ReadUInt32();
+            if (this.FirstTime&& (firstByte == 0x8074B50))
+            {
+                this.FirstTime = false;
+                int lastByte = zipFileReader.ReadInt32();
+                if (lastByte == 0x4034B50) //0x4034B50
+                {
+                    entry = new ZipFileEntry();
+                    this.initZipLocalHeader(entry, zipFileReader);
+                    this.initZipFileName(entry, entry.Header.FileNameLength, zipFileReader);
+                    entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                    if (entry.Header.CompressedSize > 0)
+                    {
+                        this.initZipData(entry, zipFileReader);
+                    }
+                    return entry;
+                }
+            }
+            if (firstByte == 0x4034B50) //0x4034B50
+            {
+                this.FirstTime = false;
+                entry = new ZipFileEntry();
+                this.initZipLocalHeader(entry, zipFileReader);
+                this.initZipFileName(entry, entry.Header.FileNameLength, zipFileReader);
+                entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+               
+                if (entry.FileName.ToLower().Contains("preview"))
+                {
+                    if (entry.Header.CompressedSize > 0)
+                    {
+                        this.initZipData(entry, zipFileReader);
+                    }
+                }
+                return entry;
+            }
+            else
+            {
+                BinaryReader reader = null;
+                zipFile.Position = 0;
+                global.DataFlag = true;
+                entry = new ZipFileEntry();
+                reader = new BinaryReader(zipFile);
+                uint lastByte = reader.ReadUInt32();
+                while (zipFile.Position < zipFile.Length)
+                {
+                    if (lastByte == 0x4034B50)
+                    {
+                        entry = new ZipFileEntry();
+                        this.initZipLocalHeader(entry, zipFileReader);
+                        this.initZipFileName(entry, entry.Header.FileNameLength, zipFileReader);
+                        entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                        
+                        if (entry.FileName.ToLower().Contains("preview"))
+                        {
+                            if (entry.Header.CompressedSize > 0)
+                            {
+                                this.initZipData(entry, zipFileReader);
+                            }
+                            if (!FileEntries.Contains(entry.FileName))
+                            {
+                                try
+                                {
+                                    using (MemoryStream ms = new MemoryStream(entry.FileData))
+                                    {
+                                        using (BinaryReader br = new BinaryReader(ms))
+                                        {
+                                            if ((CommonMessageClass.PNG_MARKER == br.ReadInt32()))
+                                            {
+                                                // remain same
+                                            }
+                                            else
+                                            {
+                                                List<byte> lst = new List<byte>(entry.FileData);
+                                                for (int i = 0; i < 5; i++)
+                                                    lst.RemoveAt(0);
+                                                entry.FileData = new byte[lst.Count];
+                                                entry.FileData = lst.ToArray();
+                                            }
+                                            File.WriteAllBytes("C:\\tmpfile", entry.FileData);
+                                        }
+                                    }
+
+                                }
+                                catch (Exception)
+                                {
+
+                                }
+
+                                FileEntries.Add(entry.FileName, entry);
+                                entry = null;
+                            }
+                            break;
+                        }
+                    }
+                    else
+                    {
+                        zipFile.Position -= 3;
+                    }
+                    try
+                    {
+                        if (!((zipFile.Position + 3L) < zipFile.Length)) break;
+                        lastByte = reader.ReadUInt32();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+                return null;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ZipFileEntry readZipFileEntry(FileStream zipFile, int Crc, int CompressedSize, int UncompressedSize)
+        {
+            ZipFileEntry entry = null;
+            BinaryReader zipFileReader = null;
+            zipFileReader = new BinaryReader(zipFile);
+            int firstByte = zipFileReader.ReadInt32();
+            if (firstByte == 0x4034B50)
+            {
+                entry = new ZipFileEntry();
+                this.initZipLocalHeader(entry, zipFileReader);
+                this.initZipFileName(entry, entry.Header.FileNameLength, zipFileReader);
+                entry.Header.Crc = Crc;
+                entry.Header.CompressedSize = CompressedSize;
+                entry.Header.UncompressedSize = UncompressedSize;
+                entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                if (entry.Header.CompressedSize > 0)
+                {
+                    this.initZipData(entry, zipFileReader);
+                }
+                return entry;
+            }
+            return null;
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void initZipData(ZipFileEntry zipEntry, BinaryReader zipFileReader)
+        {
+            if (zipEntry.Header.ExtraFieldLength > 0)
+            {
+                byte[] arr = new byte[(int)zipEntry.Header.ExtraFieldLength];
+                arr = zipFileReader.ReadBytes((int)zipEntry.Header.ExtraFieldLength);
+            }
+
+            try
+            {
+                if (zipEntry.Header.UncompressedSize > zipEntry.Header.CompressedSize)
+                {
+                    byte[] destination = new byte[zipEntry.Header.UncompressedSize];
+                    byte[] source = zipFileReader.ReadBytes(zipEntry.Header.CompressedSize);
+                    uncompress(destination, ref zipEntry.Header.UncompressedSize, source, source.Length);
+                    zipEntry.FileData = new byte[zipEntry.Header.UncompressedSize];
+                    zipEntry.FileData = destination;
+                }
+                else
+                {
+                    zipEntry.FileData = new byte[zipEntry.Header.CompressedSize];
+                    zipEntry.FileData = zipFileReader.ReadBytes(zipEntry.Header.CompressedSize);
+                }
+            }
+
+            catch (OutOfMemoryException)
+            {
+                zipEntry.FileTooLarge = true;
+                zipFileReader.BaseStream.Position += zipEntry.Header.CompressedSize;
+            }
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void initZipFileName(ZipFileEntry zipEntry, int fileLength, BinaryReader zipFileReader)
+        {
+            byte[] location = new byte[fileLength];
+            location = zipFileReader.ReadBytes(fileLength);
+            zipEntry.FileName = Encoding.UTF8.GetString(location);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void initZipLocalHeader(ZipFileEntry zipEntry, BinaryReader zipFileReader)
+        {
+            ZipLocalHeader header = new ZipLocalHeader();
+            header.Signature = 0x4034B50;
+            header.Version = zipFileReader.ReadInt16();
+            header.GenPurposeFlag = zipFileReader.ReadInt16();
+            header.CompressionMethod = zipFileReader.ReadInt16();
+            header.LastModFileTime = zipFileReader.ReadInt16();
+            header.LastModFileDate = zipFileReader.ReadInt16();
+            header.Crc = zipFileReader.ReadInt32();
+            header.CompressedSize = zipFileReader.ReadInt32();
+            header.UncompressedSize = zipFileReader.ReadInt32();
+            header.FileNameLength = zipFileReader.ReadInt16();
+            header.ExtraFieldLength = zipFileReader.ReadInt16();
+            zipEntry.Header = header;
+        }
+
+        #region Delegates
+
+        public delegate void OnCompletion();
+
+        public delegate void OnFileCorrupt();
+
+        public delegate void OnFileRead(ZipFileEntry fileEntry);
+
+        public delegate void OnPercentCompleted(long percentDone);
+
+        #endregion
+
+        #region Zip File Writing
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void WriteToZipFile(string fileName)
+        {
+          
+            this.ReadAndWrite(fileName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReadAndWrite(string destFileName)
+        {
+            FileStream zipFile = null;
+            BinaryWriter zipWriter = null;
+            BinaryReader zipFileReader = null;
+            ZipFileEntry zipEntry = null;
+            try
+            {
+                zipFile = new FileStream(this.FileName, FileMode.Open);
+                zipWriter = new BinaryWriter(new FileStream(destFileName, FileMode.Create));
+                zipEntry= this.readLocalHeaderFilesAndWrite(zipFile, zipFileReader, zipWriter);
+                readAndWriteCentralHeader(zipWriter, zipEntry);
+                zipWriter.BaseStream.Close();
+                zipFile.Close();
+            }
+            catch (Exception exp)
+            {
+                throw exp;
+            }
+            finally
+            {
+             
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void readAndWriteCentralHeader(BinaryWriter zipWriter, ZipFileEntry fileEntry)
+        {
+            zipWriter.Write(0x2014B50); //Central Header Signature
+            zipWriter.Write(fileEntry.Header.Version);//Version made by
+            zipWriter.Write(fileEntry.Header.Version);//version needed to extract
+            zipWriter.Write(fileEntry.Header.GenPurposeFlag);//General Purpose Flag
+            zipWriter.Write(fileEntry.Header.CompressionMethod);//Compression Method
+            zipWriter.Write(fileEntry.Header.LastModFileTime);//Last mod Time
+            zipWriter.Write(fileEntry.Header.LastModFileDate);//Last mod Date
+            zipWriter.Write(fileEntry.Header.Crc);//CRC-32
+            zipWriter.Write(fileEntry.Header.CompressedSize);//Compressed Size
+            zipWriter.Write(fileEntry.Header.UncompressedSize);//Uncompressed Size
+            zipWriter.Write(fileEntry.Header.FileNameLength);//Filename Length
+            zipWriter.Write(fileEntry.Header.ExtraFieldLength);//Extra Field Length
+            zipWriter.Write(fileEntry.Header.ExtraFieldLength);//File comment length
+            zipWriter.Write(0);// Disk No for file start
+            zipWriter.Write(0);//Internal filw attribute
+            zipWriter.Write(0);//External file atrribute
+            zipWriter.Write(0);//Local header Offset
+            zipWriter.Write(fileEntry.FileName);//file_name
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ZipFileEntry readLocalHeaderFilesAndWrite(FileStream zipFile, BinaryReader zipFileReader, BinaryWriter zipWriter)
+        {
+            ZipFileEntry  zipFileEntry = null;
+            zipFileEntry = this.readZipFileEntryAndWrite(zipFile, zipFileReader,zipWriter);
+            return zipFileEntry;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ZipFileEntry  readZipFileEntryAndWrite(FileStream zipFile, BinaryReader zipFileReader, BinaryWriter zipWriter)
+        {
+            ZipFileEntry entry = null;
+            int compressSize = 0;
+            zipFileReader = new BinaryReader(zipFile);
+            int firstByte = zipFileReader.ReadInt32();
+            if (firstByte == 0x4034B50)
+            {
+                int fileLength = 0;
+                entry = new ZipFileEntry();
+                this.initZipLocalHeaderAndWrite(entry, zipFileReader,zipWriter,out compressSize,out fileLength);              
+                this.initZipFileNameAndWrite(entry, fileLength, zipFileReader, zipWriter);               
+                this.initZipDataAndWrite(entry, zipFileReader, zipWriter, compressSize);
+                return entry;
+            }
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ZipFileEntry readZipFileEntryAndWrite(FileStream zipFile, int Crc, int CompressedSize, int UncompressedSize)
+        {
+            ZipFileEntry entry = null;        
+            BinaryReader zipFileReader = null;
+            zipFileReader = new BinaryReader(zipFile);
+            int firstByte = zipFileReader.ReadInt32();
+            if (firstByte == 0x4034B50)
+            {
+                entry = new ZipFileEntry();
+                this.initZipLocalHeader(entry, zipFileReader);
+                this.initZipFileName(entry, entry.Header.FileNameLength, zipFileReader);
+
+                entry.Header.Crc = Crc;
+                entry.Header.CompressedSize = CompressedSize;
+                entry.Header.UncompressedSize = UncompressedSize;
+
+                entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                if (entry.Header.CompressedSize > 0)
+                {
+                    this.initZipData(entry, zipFileReader);
+                }
+
+                return entry;
+            }
+            return null;
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void initZipDataAndWrite(ZipFileEntry zipEntry, BinaryReader zipFileReader,BinaryWriter zipWriter,int compressSize)
+        {
+
+            try
+            {
+                int noBytes = 0;
+               
+                int noBytesPerStep = 1048576; //1MB
+                if (noBytesPerStep > compressSize)
+                    noBytesPerStep = compressSize;
+
+                while (noBytes < compressSize)
+                {
+                    byte[] fileData = new byte[noBytesPerStep];
+                    fileData = zipFileReader.ReadBytes(noBytesPerStep);
+                    zipWriter.Write(fileData);
+                    noBytes = noBytes + noBytesPerStep;
+                    if ((noBytes + noBytesPerStep) > compressSize)
+                        noBytesPerStep = compressSize - noBytes;
+                }
+            }
+
+            catch (OutOfMemoryException)
+            {
+                zipEntry.FileTooLarge = true;
+                zipFileReader.BaseStream.Position += zipEntry.Header.CompressedSize;
+            }
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void initZipFileNameAndWrite(ZipFileEntry zipEntry, int fileLength, BinaryReader zipFileReader,BinaryWriter zipWriter)
+        {
+            byte[] fileName = new byte[(int)zipEntry.Header.FileNameLength];
+            fileName = zipFileReader.ReadBytes((int)zipEntry.Header.FileNameLength);
+            zipEntry.FileName = Encoding.UTF8.GetString(fileName);
+            zipWriter.Write(fileName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void initZipLocalHeaderAndWrite(ZipFileEntry zipEntry, BinaryReader zipFileReader, BinaryWriter zipWriter,out int compressSize,out int filenamelength)
+        {
+            ZipLocalHeader header = new ZipLocalHeader();
+            header.Signature = 0x4034B50;
+            header.Version = zipFileReader.ReadInt16();
+            header.GenPurposeFlag = zipFileReader.ReadInt16();
+            header.CompressionMethod = zipFileReader.ReadInt16();
+            header.LastModFileTime = zipFileReader.ReadInt16();
+            header.LastModFileDate = zipFileReader.ReadInt16();
+            header.Crc = zipFileReader.ReadInt32();
+            header.CompressedSize = zipFileReader.ReadInt32();
+            header.UncompressedSize = zipFileReader.ReadInt32();
+            header.FileNameLength = zipFileReader.ReadInt16();
+            header.ExtraFieldLength = zipFileReader.ReadInt16();
+            zipEntry.Header = header;
+
+            compressSize = header.CompressedSize;
+            filenamelength = header.FileNameLength;
+
+            zipWriter.Write(header.Signature);
+            zipWriter.Write(header.Version);
+            zipWriter.Write(header.GenPurposeFlag);
+            zipWriter.Write(header.CompressionMethod);
+            zipWriter.Write(header.LastModFileTime);
+            zipWriter.Write(header.LastModFileDate);
+            zipWriter.Write(header.Crc);
+            zipWriter.Write(header.CompressedSize);
+            zipWriter.Write(header.UncompressedSize);
+            zipWriter.Write(header.FileNameLength);
+            zipWriter.Write(header.ExtraFieldLength);
+        }
+        #endregion
+        }
+    
+}
