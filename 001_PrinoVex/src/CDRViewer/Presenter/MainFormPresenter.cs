@@ -723,7 +723,7 @@ namespace CDRViewer.Presenter
                 {
                     // Each run starts a fresh status dictionary, so a report covers only that run.
                     this.m_StatusDictionary = new Dictionary<string, string>();
-                   
+                    CommonMessageClass.IsReadingData = true;
                     this.m_PreviewBGWorker.RunWorkerAsync(new object[]{ 
                         p_Path,
                         p_IsRecovered
@@ -743,7 +743,7 @@ namespace CDRViewer.Presenter
                 if (!CommonMessageClass.IsReadingData)
                 {
                     this.m_StatusDictionary = new Dictionary<string, string>();
-                    
+                    CommonMessageClass.IsReadingData = true;
                     this.m_PreviewBGWorker.RunWorkerAsync(new object[]{ 
                         p_Path,
                         p_IsRecovered

@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 
-using PrinoVex.Utils;
 using CDRViewer.Classes;
 using System.Runtime.CompilerServices;
 
