@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -10,16 +11,22 @@ public class ExportTests : WindowTest
         byte[] storedThumbnail = TestCdr.Thumbnail(40, 30, 3000), deflatedThumbnail = TestCdr.Thumbnail(64, 48, 3000);
         string stored = WriteCdr("stored.cdr", TestCdr.Zip(storedThumbnail, false));
         string deflated = WriteCdr("deflated.cdr", TestCdr.Zip(deflatedThumbnail, true));
+        // Random bytes after the image make its deflated data larger than the image itself.
+        byte[] noise = new byte[3000];
+        new Random(1).NextBytes(noise);
+        byte[] grownThumbnail = TestCdr.Thumbnail(40, 30, 0).Concat(noise).ToArray();
+        string grown = WriteCdr("grown.cdr", TestCdr.Zip(grownThumbnail, true));
 
         string alert;
-        var statuses = Export(m_ExportFolder, false, out alert, stored, deflated);
+        var statuses = Export(m_ExportFolder, false, out alert, stored, deflated, grown);
 
         Assert.Contains("Exporting is completed.", alert);
-        Assert.Equal(new[] { "stored.cdr In-progress", "stored.cdr Completed", "deflated.cdr In-progress", "deflated.cdr Completed" }, statuses);
+        Assert.Equal(new[] { "stored.cdr In-progress", "stored.cdr Completed", "deflated.cdr In-progress", "deflated.cdr Completed", "grown.cdr In-progress", "grown.cdr Completed" }, statuses);
         Assert.Equal(storedThumbnail, File.ReadAllBytes(Path.Combine(m_ExportFolder, "stored.png")));
         Assert.Equal(deflatedThumbnail, File.ReadAllBytes(Path.Combine(m_ExportFolder, "deflated.png")));
+        Assert.Equal(grownThumbnail, File.ReadAllBytes(Path.Combine(m_ExportFolder, "grown.png")));
         string[] report = File.ReadAllLines(Directory.GetFiles(m_ExportFolder, "StatusReport_*.csv").Single());
-        Assert.Equal(new[] { "CDR File Path,Status", stored + ",Done,", deflated + ",Done," }, report);
+        Assert.Equal(new[] { "CDR File Path,Status", stored + ",Done,", deflated + ",Done,", grown + ",Done," }, report);
         Assert.Empty(Directory.GetFiles(m_ExportFolder, "ChangeFileName_*.csv"));
     }
 

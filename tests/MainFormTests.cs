@@ -1,8 +1,11 @@
 using System;
 using System.Data;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Text;
 using CDRViewer.Classes;
 using Xunit;
 
@@ -70,6 +73,16 @@ public class MainFormTests : WindowTest
 
         Ui.WaitUntil(() => m_Form.previewPictureBox.Image != null && !CommonMessageClass.IsReadingData);
         Assert.Equal(new System.Drawing.Size(48, 36), Ui.Run(() => m_Form.previewPictureBox.Image.Size));
+    }
+
+    [Fact]
+    public void ConvertingAnImageGivesItInTheAskedFormat()
+    {
+        byte[] bitmap = m_Form.m_ObjPresenter.ConvertImageBytes(TestCdr.Thumbnail(40, 30, 0), ImageFormat.Bmp);
+
+        Assert.Equal("BM", Encoding.ASCII.GetString(bitmap, 0, 2));
+        using (Image image = Image.FromStream(new MemoryStream(bitmap)))
+            Assert.Equal(new Size(40, 30), image.Size);
     }
 
     [Fact]

@@ -101,12 +101,17 @@ static class TestCdr
 
     /// <summary>
     /// A CDR file: a zip holding content/riffData.cdr and, when given, previews/thumbnail.png,
-    /// both stored or both deflated.
+    /// all stored or all deflated. With extras, content/data.xml comes before the thumbnail,
+    /// every header has a 9-byte extra field and every central record a comment.
     /// </summary>
-    public static byte[] Zip(byte[] thumbnail, bool deflated)
+    public static byte[] Zip(byte[] thumbnail, bool deflated, bool extras = false)
     {
+        byte[] extra = extras ? new byte[] { 0x55, 0x54, 5, 0, 1, 0x21, 0x43, 0x65, 0x87 } : new byte[0];
+        byte[] comment = Encoding.ASCII.GetBytes(extras ? "a comment" : "");
         List<KeyValuePair<string, byte[]>> entries = new List<KeyValuePair<string, byte[]>>();
         entries.Add(new KeyValuePair<string, byte[]>("content/riffData.cdr", Encoding.ASCII.GetBytes("RIFF drawing content")));
+        if (extras)
+            entries.Add(new KeyValuePair<string, byte[]>("content/data.xml", Encoding.ASCII.GetBytes("<data>drawing data</data>")));
         if (thumbnail != null)
             entries.Add(new KeyValuePair<string, byte[]>("previews/thumbnail.png", thumbnail));
         MemoryStream zip = new MemoryStream();
@@ -120,12 +125,13 @@ static class TestCdr
             int offset = (int)zip.Position;
             local.Write(0x04034b50); local.Write((short)20); local.Write((short)0); local.Write(method);
             local.Write((short)0); local.Write((short)0x5021); local.Write(Crc32(entry.Value));
-            local.Write(data.Length); local.Write(entry.Value.Length); local.Write((short)name.Length); local.Write((short)0);
-            local.Write(name); local.Write(data);
+            local.Write(data.Length); local.Write(entry.Value.Length); local.Write((short)name.Length); local.Write((short)extra.Length);
+            local.Write(name); local.Write(extra); local.Write(data);
             directory.Write(0x02014b50); directory.Write((short)20); directory.Write((short)20); directory.Write((short)0); directory.Write(method);
             directory.Write((short)0); directory.Write((short)0x5021); directory.Write(Crc32(entry.Value));
             directory.Write(data.Length); directory.Write(entry.Value.Length); directory.Write((short)name.Length);
-            directory.Write(0); directory.Write(0); directory.Write(0); directory.Write(offset); directory.Write(name);
+            directory.Write((short)extra.Length); directory.Write((short)comment.Length); directory.Write(0); directory.Write(0); directory.Write(offset);
+            directory.Write(name); directory.Write(extra); directory.Write(comment);
         }
         int directoryOffset = (int)zip.Position;
         central.WriteTo(zip);

@@ -525,7 +525,7 @@ namespace CDRViewer.Presenter
                 {
                     // The row index is flipped so that stored row 0 becomes the bottom line of the
                     // bitmap.
-                    ret.SetPixel(j, height - i - 1, Color.FromArgb(buf[bytePos + 3], buf[bytePos], buf[bytePos + 1], buf[bytePos + 2]));
+                    ret.SetPixel(j, height - i - 1, Color.FromArgb(buf[bytePos + 3], buf[bytePos + 2], buf[bytePos + 1], buf[bytePos]));
                     bytePos = bytePos + 4;
                 }
             }
@@ -536,10 +536,12 @@ namespace CDRViewer.Presenter
         {
             byte[] imageBuffer = new byte[0];
 
-            FileStream fs = new FileStream("empty." + imageFormat, FileMode.Create);
-            using (MemoryStream ms = new MemoryStream(imageBytes))
+            MemoryStream fs = new MemoryStream();
+            using (MemoryStream ms = new MemoryStream())
             {
-                fs.Write(imageBuffer, 0, imageBuffer.Length);
+                using (Image image = Image.FromStream(new MemoryStream(imageBytes)))
+                    image.Save(fs, imageFormat);
+                fs.Position = 0;
 
                 byte[] buffer = new byte[16 * 1024];
                 int readBytes = 0;

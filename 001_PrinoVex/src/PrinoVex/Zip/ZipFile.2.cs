@@ -43,7 +43,7 @@ namespace PrinoVex.Zip
             ZipFileEntry entry = this.FileEntries[fileName] as ZipFileEntry;
             if ((entry != null) && (entry.Header != null))
             {
-                if (entry.Header.CompressedSize == entry.Header.UncompressedSize)
+                if ((entry.FileData == null) || (entry.FileData.Length == entry.Header.UncompressedSize))
                 {
                     return entry.FileData;
                 }
@@ -75,7 +75,10 @@ namespace PrinoVex.Zip
                 {
                     destinationLen = destination.Length;
                 }
-                uncompress(destination, ref destinationLen, entry.FileData, source);
+                if (uncompress(destination, ref destinationLen, entry.FileData, source) != 0)
+                {
+                    return null;
+                }
                 return destination;
             }
             return null;
@@ -104,6 +107,10 @@ namespace PrinoVex.Zip
                             this.FileCorrupt();
                         }
                         skipCorruptPortion(zipFile, zipFileReader, ref filePosition, ref foundSign);
+                    }
+                    else if (foundSign == 33639248)
+                    {
+                        zipFile.Seek(-4L, SeekOrigin.Current);
                     }
                     centralHeaderArr = new ArrayList();
                     readFromCentralDirectory(zipFile, zipFileReader, centralHeaderArr);
@@ -138,7 +145,7 @@ namespace PrinoVex.Zip
         private ZipFileEntry readFromCentralDirectory(FileStream zipFile, BinaryReader zipFileReader, ArrayList centralHeader)
         {
             ZipFileEntry entry = null;
-            while ((zipFile.Position + 4L) < zipFile.Length)
+            while ((zipFile.Position + 46L) <= zipFile.Length)
             {
                 ZipCentralHeader header = this.readCentralHeader(zipFile, zipFileReader);
                 if (header != null)
@@ -157,6 +164,7 @@ namespace PrinoVex.Zip
                         entry = new ZipFileEntry();
                         entry.CentralHeader = header;
                         this.initZipFileName(entry, entry.CentralHeader.FileNameLength, zipFileReader);
+                        zipFile.Position += header.ExtraFieldLength + header.FileCommentLength;
                         header.FileName = entry.FileName;
                         entry.CentralHeader.FileName = entry.FileName;
                         entry.CompressRatio = (1f - (((float)entry.CentralHeader.CompressedSize) / ((float)entry.CentralHeader.UncompressedSize))) * 100f;
@@ -324,6 +332,10 @@ namespace PrinoVex.Zip
                         this.initZipData(entry, zipFileReader);
                     }
                 }
+                else
+                {
+                    zipFile.Position += entry.Header.ExtraFieldLength + entry.Header.CompressedSize;
+                }
                 return entry;
             }
             else
@@ -438,13 +450,15 @@ namespace PrinoVex.Zip
 
             try
             {
-                if (zipEntry.Header.UncompressedSize > zipEntry.Header.CompressedSize)
+                if ((zipEntry.Header.UncompressedSize > zipEntry.Header.CompressedSize) || (zipEntry.Header.CompressionMethod == 8))
                 {
                     byte[] destination = new byte[zipEntry.Header.UncompressedSize];
                     byte[] source = zipFileReader.ReadBytes(zipEntry.Header.CompressedSize);
-                    uncompress(destination, ref zipEntry.Header.UncompressedSize, source, source.Length);
-                    zipEntry.FileData = new byte[zipEntry.Header.UncompressedSize];
-                    zipEntry.FileData = destination;
+                    if (uncompress(destination, ref zipEntry.Header.UncompressedSize, source, source.Length) == 0)
+                    {
+                        zipEntry.FileData = new byte[zipEntry.Header.UncompressedSize];
+                        zipEntry.FileData = destination;
+                    }
                 }
                 else
                 {
@@ -520,8 +534,6 @@ namespace PrinoVex.Zip
                 zipWriter = new BinaryWriter(new FileStream(destFileName, FileMode.Create));
                 zipEntry= this.readLocalHeaderFilesAndWrite(zipFile, zipFileReader, zipWriter);
                 readAndWriteCentralHeader(zipWriter, zipEntry);
-                zipWriter.BaseStream.Close();
-                zipFile.Close();
             }
             catch (Exception exp)
             {
@@ -529,7 +541,14 @@ namespace PrinoVex.Zip
             }
             finally
             {
-             
+                if (zipWriter != null)
+                {
+                    zipWriter.BaseStream.Close();
+                }
+                if (zipFile != null)
+                {
+                    zipFile.Close();
+                }
             }
         }
 
@@ -547,13 +566,13 @@ namespace PrinoVex.Zip
             zipWriter.Write(fileEntry.Header.CompressedSize);//Compressed Size
             zipWriter.Write(fileEntry.Header.UncompressedSize);//Uncompressed Size
             zipWriter.Write(fileEntry.Header.FileNameLength);//Filename Length
-            zipWriter.Write(fileEntry.Header.ExtraFieldLength);//Extra Field Length
-            zipWriter.Write(fileEntry.Header.ExtraFieldLength);//File comment length
-            zipWriter.Write(0);// Disk No for file start
-            zipWriter.Write(0);//Internal filw attribute
+            zipWriter.Write((short)0);//Extra Field Length
+            zipWriter.Write((short)0);//File comment length
+            zipWriter.Write((short)0);// Disk No for file start
+            zipWriter.Write((short)0);//Internal filw attribute
             zipWriter.Write(0);//External file atrribute
             zipWriter.Write(0);//Local header Offset
-            zipWriter.Write(fileEntry.FileName);//file_name
+            zipWriter.Write(Encoding.UTF8.GetBytes(fileEntry.FileName));//file_name
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -577,6 +596,7 @@ namespace PrinoVex.Zip
                 entry = new ZipFileEntry();
                 this.initZipLocalHeaderAndWrite(entry, zipFileReader,zipWriter,out compressSize,out fileLength);              
                 this.initZipFileNameAndWrite(entry, fileLength, zipFileReader, zipWriter);               
+                zipWriter.Write(zipFileReader.ReadBytes(entry.Header.ExtraFieldLength));
                 this.initZipDataAndWrite(entry, zipFileReader, zipWriter, compressSize);
                 return entry;
             }
