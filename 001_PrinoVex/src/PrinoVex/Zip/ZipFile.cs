@@ -100,7 +100,7 @@ namespace PrinoVex.Zip
                 {
                     zipFileReader = new BinaryReader(zipFile);
                     int foundSign = zipFileReader.ReadInt32();
-                    if ((foundSign != 33639248) && (!global.DataFlag))
+                    if ((foundSign != ZIP_CONSTANT.ZIP_CENTRAL_HEADER) && (!global.DataFlag))
                     {
                         if (this.FileCorrupt != null)
                         {
@@ -108,7 +108,7 @@ namespace PrinoVex.Zip
                         }
                         skipCorruptPortion(zipFile, zipFileReader, ref filePosition, ref foundSign);
                     }
-                    else if (foundSign == 33639248)
+                    else if (foundSign == ZIP_CONSTANT.ZIP_CENTRAL_HEADER)
                     {
                         zipFile.Seek(-4L, SeekOrigin.Current);
                     }
@@ -197,13 +197,13 @@ namespace PrinoVex.Zip
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void skipCorruptPortion(FileStream zipFile, BinaryReader zipFileReader, ref long filePosition, ref int firstByte)
+        private void skipCorruptPortion(FileStream zipFile, BinaryReader zipFileReader, ref long filePosition, ref int signature)
         {
             this.IsCorrupted = true;
-            while (((zipFile.Position + 4L) < zipFile.Length) && (firstByte != 0x2014B50))
+            while (((zipFile.Position + 4L) < zipFile.Length) && (signature != ZIP_CONSTANT.ZIP_CENTRAL_HEADER))
             {
                 zipFile.Seek(-3L, SeekOrigin.Current);
-                firstByte = zipFileReader.ReadInt32();
+                signature = zipFileReader.ReadInt32();
                 float percent = 1f - (((float)(zipFile.Length - zipFile.Position)) / ((float)zipFile.Length));
                 long percentDone = (long)(percent * 100f);
 
@@ -214,7 +214,7 @@ namespace PrinoVex.Zip
             }
             filePosition = zipFile.Position;
             filePosition -= 4L;
-            if (((zipFile.Position + 4L) < zipFile.Length) && (firstByte == 0x2014B50))
+            if (((zipFile.Position + 4L) < zipFile.Length) && (signature == ZIP_CONSTANT.ZIP_CENTRAL_HEADER))
             {
                 zipFile.Seek(-4L, SeekOrigin.Current);
             }
@@ -266,13 +266,12 @@ namespace PrinoVex.Zip
         {
             ZipCentralHeader header = null;
 
-            int centralHeaderSignChecker = 0;
-            centralHeaderSignChecker = zipFileReader.ReadInt32();
+            int signature = zipFileReader.ReadInt32();
 
-            if (centralHeaderSignChecker == 0x2014B50) // 50 4B 01 02
+            if (signature == ZIP_CONSTANT.ZIP_CENTRAL_HEADER) // 50 4B 01 02
             {
                 header = new ZipCentralHeader();
-                header.Signature = centralHeaderSignChecker; // 0x2014B50;
+                header.Signature = signature;
                 header.VersionMade = zipFileReader.ReadInt16();
                 header.VersionExtract = zipFileReader.ReadInt16();
                 header.GenPurposeBitFlag = zipFileReader.ReadInt16();
@@ -299,12 +298,12 @@ namespace PrinoVex.Zip
         {
             ZipFileEntry entry = null;
             zipFileReader = new BinaryReader(zipFile);
-            uint firstByte = zipFileReader.ReadUInt32();
-            if (this.FirstTime&& (firstByte == 0x8074B50))
+            uint signature = zipFileReader.ReadUInt32();
+            if (this.FirstTime&& (signature == ZIP_CONSTANT.ZIP_SPLIT_HEADER))
             {
                 this.FirstTime = false;
-                int lastByte = zipFileReader.ReadInt32();
-                if (lastByte == 0x4034B50) //0x4034B50
+                int nextSignature = zipFileReader.ReadInt32();
+                if (nextSignature == ZIP_CONSTANT.ZIP_LOCAL_HEADER)
                 {
                     entry = new ZipFileEntry();
                     this.initZipLocalHeader(entry, zipFileReader);
@@ -317,7 +316,7 @@ namespace PrinoVex.Zip
                     return entry;
                 }
             }
-            if (firstByte == 0x4034B50) //0x4034B50
+            if (signature == ZIP_CONSTANT.ZIP_LOCAL_HEADER)
             {
                 this.FirstTime = false;
                 entry = new ZipFileEntry();
@@ -345,10 +344,10 @@ namespace PrinoVex.Zip
                 global.DataFlag = true;
                 entry = new ZipFileEntry();
                 reader = new BinaryReader(zipFile);
-                uint lastByte = reader.ReadUInt32();
+                uint nextSignature = reader.ReadUInt32();
                 while (zipFile.Position < zipFile.Length)
                 {
-                    if (lastByte == 0x4034B50)
+                    if (nextSignature == ZIP_CONSTANT.ZIP_LOCAL_HEADER)
                     {
                         entry = new ZipFileEntry();
                         this.initZipLocalHeader(entry, zipFileReader);
@@ -404,7 +403,7 @@ namespace PrinoVex.Zip
                     try
                     {
                         if (!((zipFile.Position + 3L) < zipFile.Length)) break;
-                        lastByte = reader.ReadUInt32();
+                        nextSignature = reader.ReadUInt32();
                     }
                     catch (Exception)
                     {
@@ -420,8 +419,8 @@ namespace PrinoVex.Zip
             ZipFileEntry entry = null;
             BinaryReader zipFileReader = null;
             zipFileReader = new BinaryReader(zipFile);
-            int firstByte = zipFileReader.ReadInt32();
-            if (firstByte == 0x4034B50)
+            int signature = zipFileReader.ReadInt32();
+            if (signature == ZIP_CONSTANT.ZIP_LOCAL_HEADER)
             {
                 entry = new ZipFileEntry();
                 this.initZipLocalHeader(entry, zipFileReader);
@@ -478,16 +477,15 @@ namespace PrinoVex.Zip
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipFileName(ZipFileEntry zipEntry, int fileLength, BinaryReader zipFileReader)
         {
-            byte[] location = new byte[fileLength];
-            location = zipFileReader.ReadBytes(fileLength);
-            zipEntry.FileName = Encoding.UTF8.GetString(location);
+            byte[] fileName = zipFileReader.ReadBytes(fileLength);
+            zipEntry.FileName = Encoding.UTF8.GetString(fileName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipLocalHeader(ZipFileEntry zipEntry, BinaryReader zipFileReader)
         {
             ZipLocalHeader header = new ZipLocalHeader();
-            header.Signature = 0x4034B50;
+            header.Signature = ZIP_CONSTANT.ZIP_LOCAL_HEADER;
             header.Version = zipFileReader.ReadInt16();
             header.GenPurposeFlag = zipFileReader.ReadInt16();
             header.CompressionMethod = zipFileReader.ReadInt16();
@@ -555,7 +553,7 @@ namespace PrinoVex.Zip
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAndWriteCentralHeader(BinaryWriter zipWriter, ZipFileEntry fileEntry)
         {
-            zipWriter.Write(0x2014B50); //Central Header Signature
+            zipWriter.Write(ZIP_CONSTANT.ZIP_CENTRAL_HEADER); //Central Header Signature
             zipWriter.Write(fileEntry.Header.Version);//Version made by
             zipWriter.Write(fileEntry.Header.Version);//version needed to extract
             zipWriter.Write(fileEntry.Header.GenPurposeFlag);//General Purpose Flag
@@ -589,8 +587,8 @@ namespace PrinoVex.Zip
             ZipFileEntry entry = null;
             int compressSize = 0;
             zipFileReader = new BinaryReader(zipFile);
-            int firstByte = zipFileReader.ReadInt32();
-            if (firstByte == 0x4034B50)
+            int signature = zipFileReader.ReadInt32();
+            if (signature == ZIP_CONSTANT.ZIP_LOCAL_HEADER)
             {
                 int fileLength = 0;
                 entry = new ZipFileEntry();
@@ -609,8 +607,8 @@ namespace PrinoVex.Zip
             ZipFileEntry entry = null;        
             BinaryReader zipFileReader = null;
             zipFileReader = new BinaryReader(zipFile);
-            int firstByte = zipFileReader.ReadInt32();
-            if (firstByte == 0x4034B50)
+            int signature = zipFileReader.ReadInt32();
+            if (signature == ZIP_CONSTANT.ZIP_LOCAL_HEADER)
             {
                 entry = new ZipFileEntry();
                 this.initZipLocalHeader(entry, zipFileReader);
@@ -676,7 +674,7 @@ namespace PrinoVex.Zip
         private void initZipLocalHeaderAndWrite(ZipFileEntry zipEntry, BinaryReader zipFileReader, BinaryWriter zipWriter,out int compressSize,out int filenamelength)
         {
             ZipLocalHeader header = new ZipLocalHeader();
-            header.Signature = 0x4034B50;
+            header.Signature = ZIP_CONSTANT.ZIP_LOCAL_HEADER;
             header.Version = zipFileReader.ReadInt16();
             header.GenPurposeFlag = zipFileReader.ReadInt16();
             header.CompressionMethod = zipFileReader.ReadInt16();
