@@ -167,7 +167,7 @@ namespace PrinoVex.Zip
                         zipFile.Position += header.ExtraFieldLength + header.FileCommentLength;
                         header.FileName = entry.FileName;
                         entry.CentralHeader.FileName = entry.FileName;
-                        entry.CompressRatio = (1f - (((float)entry.CentralHeader.CompressedSize) / ((float)entry.CentralHeader.UncompressedSize))) * 100f;
+                        entry.CompressRatio = (1f - ((float)entry.CentralHeader.CompressedSize / entry.CentralHeader.UncompressedSize)) * 100f;
                         if (this.FileEntries[entry.FileName] == null)
                         {
                             this.FileEntries.Add(entry.FileName, entry);
@@ -185,7 +185,7 @@ namespace PrinoVex.Zip
                     break;
                 }
 
-                float percent = 1f - (((float)(zipFile.Length - zipFile.Position)) / ((float)zipFile.Length));
+                float percent = 1f - ((float)(zipFile.Length - zipFile.Position) / zipFile.Length);
                 long percentDone = (long)(percent * 100f);
 
                 if ((this.PercentDone != null) && (percentDone <= 100L))
@@ -204,7 +204,7 @@ namespace PrinoVex.Zip
             {
                 zipFile.Seek(-3L, SeekOrigin.Current);
                 signature = zipFileReader.ReadInt32();
-                float percent = 1f - (((float)(zipFile.Length - zipFile.Position)) / ((float)zipFile.Length));
+                float percent = 1f - ((float)(zipFile.Length - zipFile.Position) / zipFile.Length);
                 long percentDone = (long)(percent * 100f);
 
                 if ((this.PercentDone != null) && (percentDone <= 100L))
@@ -252,7 +252,7 @@ namespace PrinoVex.Zip
             for (int i = 0; i < centralHeaderArr.Count; i++)
             {
                 ZipCentralHeader centHeader = centralHeaderArr[i] as ZipCentralHeader;
-                zipFile.Seek((long)centHeader.OffSetLocalHeader, SeekOrigin.Begin);
+                zipFile.Seek(centHeader.OffSetLocalHeader, SeekOrigin.Begin);
                 ZipFileEntry entry = this.readZipFileEntry(zipFile, centHeader.Crc, centHeader.CompressedSize, centHeader.UncompressedSize);
                 if (entry != null)
                 {
@@ -308,7 +308,7 @@ namespace PrinoVex.Zip
                     entry = new ZipFileEntry();
                     this.initZipLocalHeader(entry, zipFileReader);
                     this.initZipFileName(entry, entry.Header.FileNameLength, zipFileReader);
-                    entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                    entry.CompressRatio = (1f - ((float)entry.Header.CompressedSize / entry.Header.UncompressedSize)) * 100f;
                     if (entry.Header.CompressedSize > 0)
                     {
                         this.initZipData(entry, zipFileReader);
@@ -322,7 +322,7 @@ namespace PrinoVex.Zip
                 entry = new ZipFileEntry();
                 this.initZipLocalHeader(entry, zipFileReader);
                 this.initZipFileName(entry, entry.Header.FileNameLength, zipFileReader);
-                entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                entry.CompressRatio = (1f - ((float)entry.Header.CompressedSize / entry.Header.UncompressedSize)) * 100f;
                
                 if (entry.FileName.ToLower().Contains("preview"))
                 {
@@ -352,7 +352,7 @@ namespace PrinoVex.Zip
                         entry = new ZipFileEntry();
                         this.initZipLocalHeader(entry, zipFileReader);
                         this.initZipFileName(entry, entry.Header.FileNameLength, zipFileReader);
-                        entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                        entry.CompressRatio = (1f - ((float)entry.Header.CompressedSize / entry.Header.UncompressedSize)) * 100f;
                         
                         if (entry.FileName.ToLower().Contains("preview"))
                         {
@@ -377,7 +377,6 @@ namespace PrinoVex.Zip
                                                 List<byte> lst = new List<byte>(entry.FileData);
                                                 for (int i = 0; i < 5; i++)
                                                     lst.RemoveAt(0);
-                                                entry.FileData = new byte[lst.Count];
                                                 entry.FileData = lst.ToArray();
                                             }
                                             File.WriteAllBytes("C:\\tmpfile", entry.FileData);
@@ -417,8 +416,7 @@ namespace PrinoVex.Zip
         private ZipFileEntry readZipFileEntry(FileStream zipFile, int Crc, int CompressedSize, int UncompressedSize)
         {
             ZipFileEntry entry = null;
-            BinaryReader zipFileReader = null;
-            zipFileReader = new BinaryReader(zipFile);
+            BinaryReader zipFileReader = new BinaryReader(zipFile);
             int signature = zipFileReader.ReadInt32();
             if (signature == ZIP_CONSTANT.ZIP_LOCAL_HEADER)
             {
@@ -428,7 +426,7 @@ namespace PrinoVex.Zip
                 entry.Header.Crc = Crc;
                 entry.Header.CompressedSize = CompressedSize;
                 entry.Header.UncompressedSize = UncompressedSize;
-                entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                entry.CompressRatio = (1f - ((float)entry.Header.CompressedSize / entry.Header.UncompressedSize)) * 100f;
                 if (entry.Header.CompressedSize > 0)
                 {
                     this.initZipData(entry, zipFileReader);
@@ -443,8 +441,7 @@ namespace PrinoVex.Zip
         {
             if (zipEntry.Header.ExtraFieldLength > 0)
             {
-                byte[] arr = new byte[(int)zipEntry.Header.ExtraFieldLength];
-                arr = zipFileReader.ReadBytes((int)zipEntry.Header.ExtraFieldLength);
+                zipFileReader.ReadBytes(zipEntry.Header.ExtraFieldLength);
             }
 
             try
@@ -455,13 +452,11 @@ namespace PrinoVex.Zip
                     byte[] source = zipFileReader.ReadBytes(zipEntry.Header.CompressedSize);
                     if (uncompress(destination, ref zipEntry.Header.UncompressedSize, source, source.Length) == 0)
                     {
-                        zipEntry.FileData = new byte[zipEntry.Header.UncompressedSize];
                         zipEntry.FileData = destination;
                     }
                 }
                 else
                 {
-                    zipEntry.FileData = new byte[zipEntry.Header.CompressedSize];
                     zipEntry.FileData = zipFileReader.ReadBytes(zipEntry.Header.CompressedSize);
                 }
             }
@@ -576,9 +571,7 @@ namespace PrinoVex.Zip
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ZipFileEntry readLocalHeaderFilesAndWrite(FileStream zipFile, BinaryReader zipFileReader, BinaryWriter zipWriter)
         {
-            ZipFileEntry  zipFileEntry = null;
-            zipFileEntry = this.readZipFileEntryAndWrite(zipFile, zipFileReader,zipWriter);
-            return zipFileEntry;
+            return this.readZipFileEntryAndWrite(zipFile, zipFileReader,zipWriter);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -605,8 +598,7 @@ namespace PrinoVex.Zip
         private ZipFileEntry readZipFileEntryAndWrite(FileStream zipFile, int Crc, int CompressedSize, int UncompressedSize)
         {
             ZipFileEntry entry = null;        
-            BinaryReader zipFileReader = null;
-            zipFileReader = new BinaryReader(zipFile);
+            BinaryReader zipFileReader = new BinaryReader(zipFile);
             int signature = zipFileReader.ReadInt32();
             if (signature == ZIP_CONSTANT.ZIP_LOCAL_HEADER)
             {
@@ -618,7 +610,7 @@ namespace PrinoVex.Zip
                 entry.Header.CompressedSize = CompressedSize;
                 entry.Header.UncompressedSize = UncompressedSize;
 
-                entry.CompressRatio = (1f - (((float)entry.Header.CompressedSize) / ((float)entry.Header.UncompressedSize))) * 100f;
+                entry.CompressRatio = (1f - ((float)entry.Header.CompressedSize / entry.Header.UncompressedSize)) * 100f;
                 if (entry.Header.CompressedSize > 0)
                 {
                     this.initZipData(entry, zipFileReader);
@@ -644,8 +636,7 @@ namespace PrinoVex.Zip
 
                 while (noBytes < compressSize)
                 {
-                    byte[] fileData = new byte[noBytesPerStep];
-                    fileData = zipFileReader.ReadBytes(noBytesPerStep);
+                    byte[] fileData = zipFileReader.ReadBytes(noBytesPerStep);
                     zipWriter.Write(fileData);
                     noBytes = noBytes + noBytesPerStep;
                     if ((noBytes + noBytesPerStep) > compressSize)
@@ -664,8 +655,7 @@ namespace PrinoVex.Zip
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipFileNameAndWrite(ZipFileEntry zipEntry, int fileLength, BinaryReader zipFileReader,BinaryWriter zipWriter)
         {
-            byte[] fileName = new byte[(int)zipEntry.Header.FileNameLength];
-            fileName = zipFileReader.ReadBytes((int)zipEntry.Header.FileNameLength);
+            byte[] fileName = zipFileReader.ReadBytes(zipEntry.Header.FileNameLength);
             zipEntry.FileName = Encoding.UTF8.GetString(fileName);
             zipWriter.Write(fileName);
         }
