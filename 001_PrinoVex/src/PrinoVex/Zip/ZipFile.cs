@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using CDRViewer.Classes;
-using System.Runtime.CompilerServices;
 
 namespace PrinoVex.Zip
 {
@@ -29,7 +28,6 @@ namespace PrinoVex.Zip
         [DllImport("PrinoVexZipLib.dll", ExactSpelling = true, CharSet = CharSet.Ansi)]
         public static extern int uncompress(byte[] dest, ref int destLen, byte[] source, int sourceLen);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ZipFile(string fileName)
         {
             this.FirstTime = true;
@@ -37,7 +35,6 @@ namespace PrinoVex.Zip
             this.FileEntries = new ListDictionary();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] GetFileContents(string fileName)
         {
             ZipFileEntry entry = this.FileEntries[fileName] as ZipFileEntry;
@@ -84,7 +81,6 @@ namespace PrinoVex.Zip
             return null;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Read()
         {
             FileStream zipFile = null;
@@ -141,7 +137,6 @@ namespace PrinoVex.Zip
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ZipFileEntry readFromCentralDirectory(FileStream zipFile, BinaryReader zipFileReader, ArrayList centralHeader)
         {
             ZipFileEntry entry = null;
@@ -196,7 +191,6 @@ namespace PrinoVex.Zip
             return entry;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void skipCorruptPortion(FileStream zipFile, BinaryReader zipFileReader, ref long filePosition, ref int signature)
         {
             this.IsCorrupted = true;
@@ -220,7 +214,6 @@ namespace PrinoVex.Zip
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readLocalHeaderFiles(FileStream zipFile, BinaryReader zipFileReader)
         {
             ZipFileEntry zipFileEntry = null;
@@ -246,7 +239,6 @@ namespace PrinoVex.Zip
             return;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readCorruptFiles(FileStream zipFile, long filePosition, ArrayList centralHeaderArr, BinaryReader zipFileReader)
         {
             for (int i = 0; i < centralHeaderArr.Count; i++)
@@ -261,7 +253,6 @@ namespace PrinoVex.Zip
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ZipCentralHeader readCentralHeader(FileStream zipFile, BinaryReader zipFileReader)
         {
             ZipCentralHeader header = null;
@@ -293,7 +284,6 @@ namespace PrinoVex.Zip
             return null;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ZipFileEntry readZipFileEntry(FileStream zipFile, BinaryReader zipFileReader)
         {
             ZipFileEntry entry = null;
@@ -412,7 +402,6 @@ namespace PrinoVex.Zip
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ZipFileEntry readZipFileEntry(FileStream zipFile, int Crc, int CompressedSize, int UncompressedSize)
         {
             ZipFileEntry entry = null;
@@ -436,7 +425,6 @@ namespace PrinoVex.Zip
             return null;
         }
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipData(ZipFileEntry zipEntry, BinaryReader zipFileReader)
         {
             if (zipEntry.Header.ExtraFieldLength > 0)
@@ -469,14 +457,12 @@ namespace PrinoVex.Zip
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipFileName(ZipFileEntry zipEntry, int fileLength, BinaryReader zipFileReader)
         {
             byte[] fileName = zipFileReader.ReadBytes(fileLength);
             zipEntry.FileName = Encoding.UTF8.GetString(fileName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipLocalHeader(ZipFileEntry zipEntry, BinaryReader zipFileReader)
         {
             ZipLocalHeader header = new ZipLocalHeader();
@@ -507,14 +493,12 @@ namespace PrinoVex.Zip
         #endregion
 
         #region Zip File Writing
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal void WriteToZipFile(string fileName)
         {
           
             this.ReadAndWrite(fileName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReadAndWrite(string destFileName)
         {
             FileStream zipFile = null;
@@ -545,7 +529,6 @@ namespace PrinoVex.Zip
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAndWriteCentralHeader(BinaryWriter zipWriter, ZipFileEntry fileEntry)
         {
             zipWriter.Write(ZIP_CONSTANT.ZIP_CENTRAL_HEADER); //Central Header Signature
@@ -568,13 +551,11 @@ namespace PrinoVex.Zip
             zipWriter.Write(Encoding.UTF8.GetBytes(fileEntry.FileName));//file_name
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ZipFileEntry readLocalHeaderFilesAndWrite(FileStream zipFile, BinaryReader zipFileReader, BinaryWriter zipWriter)
         {
             return this.readZipFileEntryAndWrite(zipFile, zipFileReader,zipWriter);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ZipFileEntry  readZipFileEntryAndWrite(FileStream zipFile, BinaryReader zipFileReader, BinaryWriter zipWriter)
         {
             ZipFileEntry entry = null;
@@ -594,7 +575,6 @@ namespace PrinoVex.Zip
             return null;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ZipFileEntry readZipFileEntryAndWrite(FileStream zipFile, int Crc, int CompressedSize, int UncompressedSize)
         {
             ZipFileEntry entry = null;        
@@ -622,7 +602,6 @@ namespace PrinoVex.Zip
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipDataAndWrite(ZipFileEntry zipEntry, BinaryReader zipFileReader,BinaryWriter zipWriter,int compressSize)
         {
 
@@ -652,7 +631,6 @@ namespace PrinoVex.Zip
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipFileNameAndWrite(ZipFileEntry zipEntry, int fileLength, BinaryReader zipFileReader,BinaryWriter zipWriter)
         {
             byte[] fileName = zipFileReader.ReadBytes(zipEntry.Header.FileNameLength);
@@ -660,7 +638,6 @@ namespace PrinoVex.Zip
             zipWriter.Write(fileName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void initZipLocalHeaderAndWrite(ZipFileEntry zipEntry, BinaryReader zipFileReader, BinaryWriter zipWriter,out int compressSize,out int filenamelength)
         {
             ZipLocalHeader header = new ZipLocalHeader();
