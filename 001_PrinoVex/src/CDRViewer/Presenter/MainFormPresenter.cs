@@ -122,8 +122,7 @@ namespace CDRViewer.Presenter
                             string srcFilePath = item;
                             try
                             {
-                                StringBuilder _strBuilder = null;
-                                _strBuilder = new StringBuilder();
+                                StringBuilder _strBuilder = new StringBuilder();
                                 _strBuilder.Append(srcFilePath + "," + m_ObjManager.m_CDRFileNames[srcFilePath]);
                                 sw.WriteLine(_strBuilder);
                             }
@@ -145,8 +144,7 @@ namespace CDRViewer.Presenter
                         string srcFilePath = item;
                         try
                         {
-                            StringBuilder _strBuilder = null;
-                            _strBuilder = new StringBuilder();
+                            StringBuilder _strBuilder = new StringBuilder();
                             _strBuilder.Append(srcFilePath + ",");
                             _strBuilder.Append(m_StatusDictionary[srcFilePath] + ",");
                             tmpsw.WriteLine(_strBuilder);
@@ -351,16 +349,16 @@ namespace CDRViewer.Presenter
                         {
                             if (CommonMessageClass.StopExport)
                             {
-                                m_PreviewBGWorker.ReportProgress(3, (object)file);
+                                m_PreviewBGWorker.ReportProgress(3, file);
                                 continue;
                             }
-                            m_PreviewBGWorker.ReportProgress(1, (object)file);
+                            m_PreviewBGWorker.ReportProgress(1, file);
                             filePath = CommonMessageClass.SelectedImagePath = file;
 
                             if (this.m_ObjManager.CallReader(file))
-                                m_PreviewBGWorker.ReportProgress(2, (object)file);
+                                m_PreviewBGWorker.ReportProgress(2, file);
                             else
-                                m_PreviewBGWorker.ReportProgress(3, (object)file);
+                                m_PreviewBGWorker.ReportProgress(3, file);
                             // The demo counter rises for each file attempted, whether reading it
                             // succeeded or failed.
                             CommonMessageClass.DemoExportCount += 1;
@@ -398,7 +396,6 @@ namespace CDRViewer.Presenter
                             memoryStream = new MemoryStream();
                             UnZipWithSysZipUtil(filePath, CommonMessageClass.TempFolderPath, memoryStream);                            
                         }
-                        bytes = new Byte[memoryStream.Length];
                         bytes = memoryStream.ToArray();
                         if (!Directory.Exists(CommonMessageClass.TempFolderPath))
                             Directory.CreateDirectory(CommonMessageClass.TempFolderPath);
@@ -599,14 +596,12 @@ namespace CDRViewer.Presenter
                 {
                     this.m_Flag = false;
                     eveOnUpdateSysGridview(0);
-                    string tmpString;
                     foreach (string filePath in Directory.GetFiles(p_FolderPath))
                     {
                         try
                         {
-                            tmpString = filePath;
                             // ToLower() already handles any case of the extension.
-                            if (tmpString.ToLower().EndsWith(".cdr") || tmpString.ToLower().EndsWith(".CDR"))
+                            if (filePath.ToLower().EndsWith(".cdr") || filePath.ToLower().EndsWith(".CDR"))
                             {
                                 // At most THREAD_POOL_LIMIT (5) reads may be counted in flight.
                                 // Reaching the limit resets the event and waits until
@@ -622,7 +617,7 @@ namespace CDRViewer.Presenter
                                 // GetCDRFileInfo runs synchronously here and its finally block
                                 // decrements ThreadCounter, so each increment above is matched
                                 // before the next file.
-                                GetCDRFileInfo(tmpString);
+                                GetCDRFileInfo(filePath);
                                 // The grid is refreshed once per scan, when FileCount hits a
                                 // multiple of 30; m_Flag blocks later refreshes until the next
                                 // call resets it to false.
